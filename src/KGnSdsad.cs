@@ -297,8 +297,10 @@ namespace KGnSdsadBD
             g_valueA = valueA;
             g_valueB = valueB;
 
-            // The old channel is not closed before it is replaced.
+            // The old channel is aborted once it is replaced.
+            IKGnSdsadWCF old = com;
             com = new ServiceWrapper<IKGnSdsadWCF>(valueA, valueB).Channel;
+            if (old != null) ((IClientChannel)old).Abort();
         }
 
 
