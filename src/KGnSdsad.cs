@@ -281,14 +281,15 @@ namespace KGnSdsadBD
         }
         #endregion
         /// <summary>
-        /// Rebuilds the channel and logs in again with the saved data. A login result of 1 is
-        /// treated as failure and raises the server's error text.
+        /// Rebuilds the channel and logs in again with the saved data. A login result of 1, or a
+        /// login that failed on a communication error or timeout (data out is the integer 0), is
+        /// treated as failure and raises the error text.
         /// </summary>
         private void InicializaServer()
         {
             // This must run before ProgramLogin, which calls through the new channel.
             Set_Appserver(g_valueA, g_valueB);
-            if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
+            if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1 || g_data_out is int)
                 throw new COMException(g_Txterror);
         }
 
@@ -539,8 +540,8 @@ namespace KGnSdsadBD
 
 
         /// <summary>
-        /// Communication errors and timeouts reconnect and retry once. A failure inside the retry,
-        /// including a failed re-login, escapes as the original exception type.
+        /// Communication errors and timeouts reconnect and retry once. A failed re-login raises
+        /// COMException; a failure inside the retried call escapes as the original exception type.
         /// </summary>
         public int EjecutarSQL(object pDataIN, out object pDataOUT, out string pStError)
         {
