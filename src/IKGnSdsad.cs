@@ -16,7 +16,7 @@ namespace KGnSdsadBD
         /// <summary>
         /// This must be called first. It creates the channel that every other member uses.
         /// </summary>
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string address, string service);
     #region WCF service methods
         /// <summary>
         /// A return value of 1 is treated as a failed login when reconnecting.

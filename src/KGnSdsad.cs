@@ -36,8 +36,8 @@ namespace KGnSdsadBD
         /// <summary>
         /// The connection arguments from the last Set_Appserver call, reused when reconnecting.
         /// </summary>
-        private string g_valueA;
-        private string g_valueB;
+        private string g_address;
+        private string g_service;
 
         #region AppServer methods
 
@@ -288,19 +288,19 @@ namespace KGnSdsadBD
         private void InicializaServer()
         {
             // This must run before ProgramLogin, which calls through the new channel.
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_address, g_service);
             if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1 || g_data_out is int)
                 throw new COMException(g_Txterror);
         }
 
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string address, string service)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_address = address;
+            g_service = service;
 
             // The old channel is aborted once it is replaced.
             IKGnSdsadWCF old = com;
-            com = new ServiceWrapper<IKGnSdsadWCF>(valueA, valueB).Channel;
+            com = new ServiceWrapper<IKGnSdsadWCF>(address, service).Channel;
             if (old != null) ((IClientChannel)old).Abort();
         }
 
