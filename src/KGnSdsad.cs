@@ -52,7 +52,7 @@ namespace KGnSdsadBD
                 object data = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
                 // A null result becomes DBNull so that COM callers receive a variant they can
                 // test, not a null reference.
-                return (data == null) ? System.DBNull.Value : (object)data;
+                return (data == null) ? System.DBNull.Value : data;
             }
             catch (System.ServiceModel.FaultException ex)
             {
@@ -64,13 +64,13 @@ namespace KGnSdsadBD
             {
                 InicializaServer();
                 object data = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                return (data == null) ? System.DBNull.Value : (object)data;
+                return (data == null) ? System.DBNull.Value : data;
             }
             catch (System.TimeoutException)
             {
                 InicializaServer();
                 object data = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                return (data == null) ? System.DBNull.Value : (object)data;
+                return (data == null) ? System.DBNull.Value : data;
 
             }
             catch (System.Exception ex)
