@@ -88,12 +88,10 @@ namespace KGnSdsadBD
         public object AS_GetRecords(string ProviderName, int Count, out int RecsOut, int Options, string CommandText, ref object Params, ref object OwnerData)
         {
             if (CommandText == null) CommandText = "";
-            // After this line Params can no longer be DBNull, so the DBNull check on the next test
-            // always passes.
             if (Params is DBNull) Params = "";
 
             object[] ObjParams;
-            if (Params is object[] && !(Params is DBNull))
+            if (Params is object[])
                 ObjParams = (object[])Params;
             else
             {
