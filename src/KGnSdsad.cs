@@ -327,9 +327,8 @@ namespace KGnSdsadBD
                 g_data_in = p_data_in;
                 // The caller must pass an object[]. Any other type throws InvalidCastException,
                 // which is rethrown as COMException.
-                object[] data = (object[])p_data_in;
                 object[] data_out;
-                int ret = com.ProgramLogin(data, out data_out, out p_txtError);
+                int ret = com.ProgramLogin((object[])p_data_in, out data_out, out p_txtError);
                 p_data_out = data_out;
                 return ret;
             }
@@ -402,8 +401,7 @@ namespace KGnSdsadBD
         {
             try
             {
-                DateTime ret = com.BuscarFechaServidor();
-                return ret;
+                return com.BuscarFechaServidor();
 
             }
             catch (System.ServiceModel.FaultException ex)
@@ -457,9 +455,8 @@ namespace KGnSdsadBD
         {
             try
             {
-                object[] pArrProgr = (object[])pArrPrograma;
                 object[] pDataOUTR;
-                com.BuscarPathProgramaArreglo(pArrProgr, pStParams, pStTipUsua, pStCodUsua, out pDataOUTR);
+                com.BuscarPathProgramaArreglo((object[])pArrPrograma, pStParams, pStTipUsua, pStCodUsua, out pDataOUTR);
                 pDataOUT = pDataOUTR;
                 
             }
@@ -487,9 +484,7 @@ namespace KGnSdsadBD
         {
             try
             {
-                object[] pObjArrDat = (object[])pDataIN;
-                int ret = com.GenerarRMT(pObjArrDat);
-                return ret;
+                return com.GenerarRMT((object[])pDataIN);
             }
             catch (System.ServiceModel.FaultException ex)
             {
@@ -513,8 +508,7 @@ namespace KGnSdsadBD
         {
             try
             {
-                object[] pObjArrDat = (object[])pDataIN;
-                com.AsignaEmpresa(pObjArrDat);
+                com.AsignaEmpresa((object[])pDataIN);
 
             }
             catch (System.ServiceModel.FaultException ex)
@@ -547,9 +541,8 @@ namespace KGnSdsadBD
 
             try
             {
-                object[] pObjArrDat = (object[])pDataIN;
                 object[] pObjArrDatR;
-                ret = com.EjecutarSQL(pObjArrDat, out pObjArrDatR, out pStError);
+                ret = com.EjecutarSQL((object[])pDataIN, out pObjArrDatR, out pStError);
                 pDataOUT = pObjArrDatR;
                 
             }
@@ -561,11 +554,8 @@ namespace KGnSdsadBD
 
             {
                 InicializaServer();
-                // The cast is repeated because the variable declared in the try block is out of
-                // scope here.
-                object[] pObjArrDat = (object[])pDataIN;
                 object[] pObjArrDatR;
-                ret = com.EjecutarSQL(pObjArrDat, out pObjArrDatR, out pStError);
+                ret = com.EjecutarSQL((object[])pDataIN, out pObjArrDatR, out pStError);
                 pDataOUT = pObjArrDatR;
 
             }
@@ -574,9 +564,8 @@ namespace KGnSdsadBD
 
             {
                 InicializaServer();
-                object[] pObjArrDat = (object[])pDataIN;
                 object[] pObjArrDatR;
-                ret = com.EjecutarSQL(pObjArrDat, out pObjArrDatR, out pStError);
+                ret = com.EjecutarSQL((object[])pDataIN, out pObjArrDatR, out pStError);
                 pDataOUT = pObjArrDatR;
             }
             catch (System.Exception ex)
